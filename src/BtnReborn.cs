@@ -1,0 +1,44 @@
+using UnityEngine;
+
+
+
+public class BtnReborn : MonoBehaviour
+{
+    private MainMgr mainMgr;
+    private Player player;
+    private Renderer _renderer;
+    private SpriteRenderer _spriteRenderer;
+    public Sprite[] Spr = new Sprite[2];
+
+    //--------------------------------------------------------------
+
+
+    private void Start()
+    {
+        this.mainMgr = FindObjectOfType<MainMgr>();
+        this.player = FindObjectOfType<Player>();
+        this._renderer = GetComponent<Renderer>();
+
+        this._spriteRenderer = base.gameObject.GetComponent<SpriteRenderer>();
+
+
+        if (this.player.level < 100)
+        {
+            Destroy(base.gameObject);
+        }
+
+        if (Application.systemLanguage == SystemLanguage.Japanese)
+        {
+            this._spriteRenderer.sprite = this.Spr[1];
+        }
+    }
+
+    //--------------------------------------------------------------
+
+    private void OnMouseDown()
+    {
+        Sound.PlaySe("se_continue", 5);
+        this.mainMgr.ExecMOther();
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+
+public class Slash : MonoBehaviour
+{
+    public void OnAnimationFinish()
+    {
+        Destroy(this.gameObject);
+    }
+}

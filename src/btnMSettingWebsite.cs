@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+
+public class btnMSettingWebsite : MonoBehaviour
+{
+    void OnMouseDown()
+    {
+        Application.OpenURL("http://www.studio.example/");
+    }
+}
