@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EndingtrueImage : MonoBehaviour {
+	public float aliveTimer;
+	public int status;
+}

@@ -1,0 +1,276 @@
+using UnityEngine;
+using System;
+
+
+
+public class MainMgr : MonoBehaviour
+{
+    public bool isActive = false;
+    public bool isBattle = false;
+    public bool isEnemyNone = false;
+    public int[] flag = new int[100];
+    public int[] num_item = new int[100];
+    public string floor_code = "A";
+    public int distance = 1;
+    public string base_title = "";
+    public string base_message = "";
+    public string bgmKind = "";
+    public string next_floor = "";
+    public bool isSound = true;
+    public bool isMoveFade = false;
+    public bool isAutoEnemyTreasure = false;
+    public bool isForcedMoveFade = false;
+    public long max = 999999999999;
+    public long max_int = int.MaxValue;
+
+    // 画面の表示
+    public string head_left = "";
+    public string head_right_title = "";
+    public string head_right_message = "";
+    public string[] mskill_text = new string[5];
+    public string mitem_text = "";
+
+    private Player player;
+    private Stage stage;
+    private Black black;
+    private White white;
+    private AllBlack allBlack;
+    private AllWhite allWhite;
+    private MenuBtnMain menuBtnMain;
+    private MenuBtnItem menuBtnItem;
+    private MenuBtnSkill menuBtnSkill;
+    private MenuBtnOther menuBtnOther;
+    private MenuBtnSetting menuBtnSetting;
+
+    //--------------------------------------------------------------
+
+    void Awake()
+    {
+        this.player = FindObjectOfType<Player>();
+        this.stage = FindObjectOfType<Stage>();
+        this.black = FindObjectOfType<Black>();
+        this.white = FindObjectOfType<White>();
+        this.allBlack = FindObjectOfType<AllBlack>();
+        this.allWhite = FindObjectOfType<AllWhite>();
+        this.menuBtnMain = FindObjectOfType<MenuBtnMain>();
+        this.menuBtnItem = FindObjectOfType<MenuBtnItem>();
+        this.menuBtnSkill = FindObjectOfType<MenuBtnSkill>();
+        this.menuBtnOther = FindObjectOfType<MenuBtnOther>();
+        this.menuBtnSetting = FindObjectOfType<MenuBtnSetting>();
+
+        this.LoadPlayerPrefs();
+        this.changeVolume();
+        Sound.LoadBgm("bgm_main", "bgm_main");
+    }
+
+    //--------------------------------------------------------------
+
+    void Start()
+    {
+        this.stage.SetStage(this.floor_code, this.distance);
+        this.ShowMMain();
+        this.isActive = true;
+    }
+
+    //--------------------------------------------------------------
+
+    private void LoadPlayerPrefs()
+    {
+        this.LoadArray("flag", this.flag);
+        this.LoadArray("num_item", this.num_item);
+        this.floor_code = PlayerPrefs.GetString("floor_code", "A");
+        this.distance = PlayerPrefs.GetInt("distance", 1);
+        this.isSound = PlayerPrefs.GetInt("is_sound", 1) == 1;
+        this.isMoveFade = PlayerPrefs.GetInt("is_move_fade", 0) == 1;
+        this.isAutoEnemyTreasure = PlayerPrefs.GetInt("is_auto_enemy_treasure", 0) == 1;
+
+        // プレイヤー
+        this.player.level = this.LoadLong("level", this.player.level);
+        this.player.exp = this.LoadLong("exp", this.player.exp);
+        this.player.hp = this.LoadLong("hp", this.player.hp);
+        this.player.str_base = this.LoadLong("str_base", this.player.str_base);
+        this.player.def_base = this.LoadLong("def_base", this.player.def_base);
+        this.player.speed_base = this.LoadLong("speed_base", this.player.speed_base);
+        this.player.luck_base = this.LoadLong("luck_base", this.player.luck_base);
+        this.player.hp_max_base = this.LoadLong("hp_max_base", this.player.hp_max_base);
+        this.player.crystal = this.LoadLong("crystal", this.player.crystal);
+        this.player.reborn_num = this.LoadLong("reborn_num", this.player.reborn_num);
+        this.LoadArray("skill", this.player.skill);
+    }
+
+    private long LoadLong(string key, long v)
+    {
+        return long.Parse(PlayerPrefs.GetString(key, v.ToString()));
+    }
+
+    private void LoadArray(string key, int[] array)
+    {
+        string s = PlayerPrefs.GetString(key, "");
+        if (s != "")
+        {
+            Array.Copy(Array.ConvertAll(s.Split(','), int.Parse), array, array.Length);
+        }
+    }
+
+    //--------------------------------------------------------------
+
+    public void SavePlayerPrefs()
+    {
+        PlayerPrefs.SetString("flag", string.Join(",", this.flag));
+        PlayerPrefs.SetString("num_item", string.Join(",", this.num_item));
+        PlayerPrefs.SetString("floor_code", this.floor_code);
+        PlayerPrefs.SetInt("distance", this.distance);
+        PlayerPrefs.SetInt("is_sound", this.isSound ? 1 : 0);
+        PlayerPrefs.SetInt("is_move_fade", this.isMoveFade ? 1 : 0);
+        PlayerPrefs.SetInt("is_auto_enemy_treasure", this.isAutoEnemyTreasure ? 1 : 0);
+
+        // プレイヤー
+        PlayerPrefs.SetString("level", this.player.level.ToString());
+        PlayerPrefs.SetString("exp", this.player.exp.ToString());
+        PlayerPrefs.SetString("hp", this.player.hp.ToString());
+        PlayerPrefs.SetString("str_base", this.player.str_base.ToString());
+        PlayerPrefs.SetString("def_base", this.player.def_base.ToString());
+        PlayerPrefs.SetString("speed_base", this.player.speed_base.ToString());
+        PlayerPrefs.SetString("luck_base", this.player.luck_base.ToString());
+        PlayerPrefs.SetString("hp_max_base", this.player.hp_max_base.ToString());
+        PlayerPrefs.SetString("crystal", this.player.crystal.ToString());
+        PlayerPrefs.SetString("reborn_num", this.player.reborn_num.ToString());
+        PlayerPrefs.SetString("skill", string.Join(",", this.player.skill));
+        PlayerPrefs.Save();
+    }
+
+    //--------------------------------------------------------------
+
+    public void changeVolume()
+    {
+        AudioListener.volume = this.isSound ? 1.0f : 0.0f;
+        this.SavePlayerPrefs();
+    }
+
+    //--------------------------------------------------------------
+    // 移動
+
+    public void Move(string code)
+    {
+    }
+
+    public void MoveSlow(string code, int step)
+    {
+    }
+
+    public void EndBlackFadeIn()
+    {
+    }
+
+    public void EndBlackFadeOut()
+    {
+    }
+
+    public void DispIcon(string icon)
+    {
+    }
+
+    //--------------------------------------------------------------
+    // 画面左上: プレイヤーの能力
+
+    public void RefreshHeadLeft(long level, long exp, long hp, long str, long def, long speed, long luck, long crystal, long hp_max)
+    {
+        this.head_left = "Lv " + level + "  NEXT " + exp + "  HP " + hp + "/" + hp_max
+            + "  STR " + str + "  DEF " + def + "  SPD " + speed + "  LUK " + luck + "  Crystal " + crystal;
+    }
+
+    //--------------------------------------------------------------
+    // 画面右上: メッセージ
+
+    public void ShowHeadRightBase(string title, string message)
+    {
+        this.head_right_title = title;
+        this.head_right_message = message;
+    }
+
+    public void ShowHeadRightCommon(string code, string name, string message, float z, bool flipX, bool flipY, bool isAnimator)
+    {
+    }
+
+    public void HeadRightItem(int item_id)
+    {
+    }
+
+    //--------------------------------------------------------------
+    // メニュー
+
+    public void ShowMMain()
+    {
+    }
+
+    public void ShowMItem()
+    {
+    }
+
+    public void ShowMSkill()
+    {
+    }
+
+    public void ShowMOther()
+    {
+    }
+
+    public void ShowMSetting()
+    {
+    }
+
+    public void ShowMap()
+    {
+    }
+
+    public void ShowMAdstreasure()
+    {
+    }
+
+    public void SetMSkillValue0(string level, string crystal)
+    {
+    }
+
+    public void SetMSkillValue1(string level, string crystal)
+    {
+    }
+
+    public void SetMSkillValue2(string level, string crystal)
+    {
+    }
+
+    public void SetMSkillValue3(string level, string crystal)
+    {
+    }
+
+    public void SetMSkillValue4(string level, string crystal)
+    {
+    }
+
+    public void MItemSelect(int item_id, Vector3 position)
+    {
+    }
+
+    public void ExecMOther()
+    {
+    }
+
+    public void ExecMOther2()
+    {
+    }
+
+    public void EndAllBlackFadeIn()
+    {
+    }
+
+    //--------------------------------------------------------------
+    // 演出
+
+    public void EndWhiteFlash()
+    {
+    }
+
+    public void EndAllWhiteFadeIn()
+    {
+    }
+}

@@ -1,0 +1,5 @@
+public class Tool
+{
+    // ゲームデータ
+    public static SqliteDatabase mainDB = new SqliteDatabase("main.sql");
+}
