@@ -41,6 +41,8 @@ public class MainMgr : MonoBehaviour
     private MenuBtnSkill menuBtnSkill;
     private MenuBtnOther menuBtnOther;
     private MenuBtnSetting menuBtnSetting;
+    private string move_code = "";
+    private int moveTimer = 0;
 
     //--------------------------------------------------------------
 
@@ -70,6 +72,33 @@ public class MainMgr : MonoBehaviour
         this.stage.SetStage(this.floor_code, this.distance);
         this.ShowMMain();
         this.isActive = true;
+    }
+
+    //--------------------------------------------------------------
+
+    void FixedUpdate()
+    {
+        // 拡大縮小での移動
+        if (this.moveTimer > 0)
+        {
+            this.moveTimer--;
+            if (this.moveTimer == 10)
+            {
+                this.SetNextStage();
+                if (this.move_code == "back")
+                {
+                    this.stage.ScaleBackEnd(10);
+                }
+                else
+                {
+                    this.stage.ScaleFrontEnd(10);
+                }
+            }
+            else if (this.moveTimer == 0)
+            {
+                this.isActive = true;
+            }
+        }
     }
 
     //--------------------------------------------------------------
@@ -152,6 +181,25 @@ public class MainMgr : MonoBehaviour
 
     public void Move(string code)
     {
+        this.isActive = false;
+        this.move_code = code;
+
+        if (this.isMoveFade || this.isForcedMoveFade)
+        {
+            this.black.FadeIn();
+        }
+        else
+        {
+            if (code == "back")
+            {
+                this.stage.ScaleBackStart(10);
+            }
+            else
+            {
+                this.stage.ScaleFrontStart(10);
+            }
+            this.moveTimer = 20;
+        }
     }
 
     public void MoveSlow(string code, int step)
@@ -160,14 +208,43 @@ public class MainMgr : MonoBehaviour
 
     public void EndBlackFadeIn()
     {
+        this.SetNextStage();
+        this.black.FadeOut();
     }
 
     public void EndBlackFadeOut()
     {
+        this.isActive = true;
+        this.isForcedMoveFade = false;
+    }
+
+    // 移動先 next_floor ("B-1") のステージにする
+    private void SetNextStage()
+    {
+        string[] s = this.next_floor.Split('-');
+        this.floor_code = s[0];
+        this.distance = int.Parse(s[1]);
+        this.isBattle = false;
+
+        // 倒れていたら復活
+        if (this.player.isDead)
+        {
+            this.player.isDead = false;
+            this.player.AddHp(this.player.hp_max);
+            this.player.rendererEnable(true);
+        }
+
+        this.stage.SetStage(this.floor_code, this.distance);
+        this.SavePlayerPrefs();
     }
 
     public void DispIcon(string icon)
     {
+        GameObject pref = (GameObject)Resources.Load("Prefabs/Common/" + icon);
+        if (pref)
+        {
+            Instantiate(pref);
+        }
     }
 
     //--------------------------------------------------------------

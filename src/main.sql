@@ -67,4 +67,21 @@ CREATE TABLE item (
 );
 
 INSERT INTO event (floor_code, distance, stage_message, stage_message_en) VALUES
-  ('A', 1, '洞窟の入り口だ。奥へ進もう。', 'The mouth of the cave. Let''s go deeper.');
+  ('A', 1, '洞窟の入り口だ。奥へ進もう。', 'The mouth of the cave. Let''s go deeper.'),
+  ('B', 1, '地下に降りてきた。ひんやりしている。', 'You have come down a level. It is cold here.');
+
+-- フラグ 2 (ねこさんに何度も話しかけた) のときだけ
+INSERT INTO event (floor_code, distance, condition_flag, condition_flag_expression, condition_flag_num, stage_message, stage_message_en) VALUES
+  ('A', 3, 2, '==', 1, 'ねこさんの言葉を思い出した。分かれ道は左だ。', 'You remember the cat''s words: at the fork, go left.');
+
+-- 分かれ道: 左は地下へ、右は奥へ
+INSERT INTO event (floor_code, distance, map_code, move_left, move_right, stage_message, stage_message_en) VALUES
+  ('A', 4, 'S', 'B-1', 'A-5', '分かれ道だ。左に下り坂がある。', 'The path splits. A slope goes down to the left.');
+
+-- アイテム 1 (力の実) を持っているときだけ
+INSERT INTO event (floor_code, distance, condition_item_id, condition_item_expression, condition_item_num, stage_message, stage_message_en) VALUES
+  ('A', 6, 1, '>=', 1, '力の実が岩を動かせそうだと告げている。', 'Your Power Fruit tells you the rock could be moved.');
+
+-- 行き止まり
+INSERT INTO event (floor_code, distance, move_front, stage_message, stage_message_en) VALUES
+  ('A', 7, 'none', '行き止まりだ。', 'A dead end.');

@@ -22,6 +22,14 @@ public static class Game
         return Object.FindObjectOfType<T>();
     }
 
+    // 移動の経路で next_floor へ
+    public static void GoTo(MainMgr m, string floor)
+    {
+        m.next_floor = floor;
+        m.Move("front");
+        Host.Run(25);
+    }
+
     public static void Click(string name, int frames = 25)
     {
         Host.Click(Host.Find(name));
