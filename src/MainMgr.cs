@@ -202,8 +202,18 @@ public class MainMgr : MonoBehaviour
         }
     }
 
+    // 倒れたとき: 同じフロアを step 歩戻る
     public void MoveSlow(string code, int step)
     {
+        int d = this.distance - step;
+        if (d < 1)
+        {
+            d = 1;
+        }
+        this.next_floor = this.floor_code + "-" + d;
+
+        this.isActive = false;
+        this.black.FadeInSlow();
     }
 
     public void EndBlackFadeIn()
@@ -271,6 +281,18 @@ public class MainMgr : MonoBehaviour
 
     public void HeadRightItem(int item_id)
     {
+        DataTable dt = Tool.mainDB.ExecuteQuery("SELECT * FROM item WHERE item_id = " + item_id);
+        foreach (DataRow dr in dt.Rows)
+        {
+            if (Application.systemLanguage == SystemLanguage.Japanese)
+            {
+                this.ShowHeadRightBase((string)dr["name"], (string)dr["name"] + "を手に入れた！");
+            }
+            else
+            {
+                this.ShowHeadRightBase((string)dr["name_en"], "You got " + (string)dr["name_en"] + "!");
+            }
+        }
     }
 
     //--------------------------------------------------------------
@@ -343,8 +365,15 @@ public class MainMgr : MonoBehaviour
     //--------------------------------------------------------------
     // 演出
 
+    public void FlashWhite(int cnt)
+    {
+        this.isActive = false;
+        this.white.SetFlash(cnt);
+    }
+
     public void EndWhiteFlash()
     {
+        this.isActive = true;
     }
 
     public void EndAllWhiteFadeIn()

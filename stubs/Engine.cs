@@ -139,16 +139,11 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random rnd = new System.Random();
+        private static readonly System.Random rnd = new System.Random();
 
         public static float value
         {
             get { return (float)rnd.NextDouble(); }
-        }
-
-        public static void InitState(int seed)
-        {
-            rnd = new System.Random(seed);
         }
     }
 }
