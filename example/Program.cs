@@ -76,7 +76,7 @@ public static class Program
             Console.WriteLine("== " + Host.SceneName + " ==  " + string.Join(", ", Host.Live().Select(g => g.name)));
         }
         Console.WriteLine("click: " + string.Join(", ", Host.Live()
-            .Where(g => Host.Receives(g, "OnMouseDown") && (g.GetComponent<Renderer>()?.enabled ?? true))
+            .Where(g => Host.Receives(g, "OnMouseDown") && (g.GetComponent<Renderer>()?.enabled ?? true) && (g.GetComponent<Chara>()?.isClick ?? true))
             .Select(g => g.name)));
         Console.WriteLine();
     }

@@ -116,12 +116,12 @@ public static class Scenes
         if (name != "A6") return null;
         GameObject stage = New(name, false);
         Parts sign = CharaPrefab<Parts>("Sign", stage.transform);
-        sign.name = "立て札";
+        sign.name = "Sign";
         sign.message = "岩の奥にスイッチがある。";
         sign.message_en = "There is a switch behind the rock.";
         New("Switch", true, stage.transform).AddComponent<FlagOnClick>().flag_on = 3;
         Parts rock = CharaPrefab<Parts>("Rock", stage.transform);
-        rock.name = "岩";
+        rock.name = "Rock";
         rock.message = "大きな岩だ。";
         rock.message_en = "A big rock.";
         FlagDestroy destroy = rock.gameObject.AddComponent<FlagDestroy>();

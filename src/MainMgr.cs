@@ -41,6 +41,7 @@ public class MainMgr : MonoBehaviour
     private MenuBtnSkill menuBtnSkill;
     private MenuBtnOther menuBtnOther;
     private MenuBtnSetting menuBtnSetting;
+    private GameObject headRightImage;
     private string move_code = "";
     private int moveTimer = 0;
 
@@ -273,10 +274,37 @@ public class MainMgr : MonoBehaviour
     {
         this.head_right_title = title;
         this.head_right_message = message;
+
+        // 前のキャラクターの絵を消す
+        if (this.headRightImage)
+        {
+            Destroy(this.headRightImage);
+        }
     }
 
+    // キャラクターの絵つき
     public void ShowHeadRightCommon(string code, string name, string message, float z, bool flipX, bool flipY, bool isAnimator)
     {
+        this.ShowHeadRightBase(name, message);
+
+        GameObject pref = (GameObject)Resources.Load("Prefabs/" + code);
+        if (pref)
+        {
+            this.headRightImage = Instantiate(pref);
+            this.headRightImage.name = "HeadRight";
+            Chara chara = this.headRightImage.GetComponent<Chara>();
+            chara.SetImitation();
+            chara.SetFlipX(flipX);
+            chara.SetFlipY(flipY);
+            Vector3 r = this.headRightImage.transform.localEulerAngles;
+            r.z = z;
+            this.headRightImage.transform.localEulerAngles = r;
+            if (!isAnimator)
+            {
+                chara.DestroyAnimator();
+            }
+            chara.SortingLayerChange("HeadRight");
+        }
     }
 
     public void HeadRightItem(int item_id)

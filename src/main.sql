@@ -78,9 +78,17 @@ INSERT INTO event (floor_code, distance, chara_code, chara_name, chara_name_en, 
 INSERT INTO event (floor_code, distance, condition_flag, condition_flag_expression, condition_flag_num, stage_message, stage_message_en) VALUES
   ('A', 3, 2, '==', 1, 'ねこさんの言葉を思い出した。分かれ道は左だ。', 'You remember the cat''s words: at the fork, go left.');
 
+-- 地下のねこさん: フラグ 2 が立つと現れる。話しかけるとフラグ 70 (トゥルーエンディング)
+INSERT INTO event (floor_code, distance, condition_flag, condition_flag_expression, condition_flag_num, chara_code, chara_name, chara_name_en, chara_message, chara_message_en, flag_on) VALUES
+  ('B', 2, 2, '==', 1, 'Cat02', '長老ねこ', 'Elder Cat', 'よくここまで来たね。この洞窟の秘密を教えてあげよう。', 'You have come a long way. Let me tell you the secret of this cave.', 70);
+
 -- 分かれ道: 左は地下へ、右は奥へ
 INSERT INTO event (floor_code, distance, map_code, move_left, move_right, stage_message, stage_message_en) VALUES
   ('A', 4, 'S', 'B-1', 'A-5', '分かれ道だ。左に下り坂がある。', 'The path splits. A slope goes down to the left.');
+
+-- 立て札とスイッチのあるステージ (Prefabs/Stage/A6)
+INSERT INTO event (floor_code, distance, parts_code) VALUES
+  ('A', 6, 'Sign');
 
 -- アイテム 1 (力の実) を持っているときだけ
 INSERT INTO event (floor_code, distance, condition_item_id, condition_item_expression, condition_item_num, stage_message, stage_message_en) VALUES
