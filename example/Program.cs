@@ -70,6 +70,12 @@ public static class Program
             {
                 Console.WriteLine(m.mitem_text);
             }
+            string[] parts = Host.Live().Where(g => g.GetComponent<MSettingParam>() != null || g.GetComponent<MapParts>() != null)
+                .Select(g => g.name + "=" + g.GetComponent<SpriteRenderer>().sprite.name).ToArray();
+            if (parts.Length > 0)
+            {
+                Console.WriteLine("panel: " + string.Join(", ", parts));
+            }
         }
         else
         {

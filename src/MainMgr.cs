@@ -42,6 +42,7 @@ public class MainMgr : MonoBehaviour
     private MenuBtnOther menuBtnOther;
     private MenuBtnSetting menuBtnSetting;
     private GameObject headRightImage;
+    private GameObject menuPanel;
     private string move_code = "";
     private int moveTimer = 0;
 
@@ -138,7 +139,8 @@ public class MainMgr : MonoBehaviour
         string s = PlayerPrefs.GetString(key, "");
         if (s != "")
         {
-            Array.Copy(Array.ConvertAll(s.Split(','), int.Parse), array, array.Length);
+            int[] v = Array.ConvertAll(s.Split(','), int.Parse);
+            Array.Copy(v, array, Math.Min(v.Length, array.Length));
         }
     }
 
@@ -328,66 +330,123 @@ public class MainMgr : MonoBehaviour
 
     public void ShowMMain()
     {
+        this.ShowMenu(0, null);
     }
 
     public void ShowMItem()
     {
+        this.ShowMenu(1, "MItem");
     }
 
     public void ShowMSkill()
     {
+        this.ShowMenu(2, "MSkill");
     }
 
     public void ShowMOther()
     {
+        this.ShowMenu(3, "MOther");
     }
 
     public void ShowMSetting()
     {
+        this.ShowMenu(4, "MSetting");
     }
 
     public void ShowMap()
     {
+        this.ShowMenu(-1, "Map");
     }
 
     public void ShowMAdstreasure()
     {
+        this.ShowMenu(-1, "MAdstreasure");
+    }
+
+    // タブの選択を変えて、パネルを作り直す (null は閉じるだけ)
+    private void ShowMenu(int tab, string panel)
+    {
+        this.menuBtnMain.Selected(tab == 0);
+        this.menuBtnItem.Selected(tab == 1);
+        this.menuBtnSkill.Selected(tab == 2);
+        this.menuBtnOther.Selected(tab == 3);
+        this.menuBtnSetting.Selected(tab == 4);
+
+        if (this.menuPanel)
+        {
+            Destroy(this.menuPanel);
+        }
+        if (panel != null)
+        {
+            this.menuPanel = Instantiate((GameObject)Resources.Load("Prefabs/Menu/" + panel));
+        }
     }
 
     public void SetMSkillValue0(string level, string crystal)
     {
+        this.mskill_text[0] = "Skill1  Lv " + level + "  Crystal " + crystal;
     }
 
     public void SetMSkillValue1(string level, string crystal)
     {
+        this.mskill_text[1] = "Skill2  Lv " + level + "  Crystal " + crystal;
     }
 
     public void SetMSkillValue2(string level, string crystal)
     {
+        this.mskill_text[2] = "Skill3  Lv " + level + "  Crystal " + crystal;
     }
 
     public void SetMSkillValue3(string level, string crystal)
     {
+        this.mskill_text[3] = "Skill4  Lv " + level + "  Crystal " + crystal;
     }
 
     public void SetMSkillValue4(string level, string crystal)
     {
+        this.mskill_text[4] = "Skill5  Lv " + level + "  Crystal " + crystal;
     }
 
     public void MItemSelect(int item_id, Vector3 position)
     {
+        DataTable dt = Tool.mainDB.ExecuteQuery("SELECT * FROM item WHERE item_id = " + item_id);
+        foreach (DataRow dr in dt.Rows)
+        {
+            if (Application.systemLanguage == SystemLanguage.Japanese)
+            {
+                this.mitem_text = (string)dr["name"] + " x" + this.num_item[item_id] + "\n" + (string)dr["message"];
+            }
+            else
+            {
+                this.mitem_text = (string)dr["name_en"] + " x" + this.num_item[item_id] + "\n" + (string)dr["message_en"];
+            }
+        }
     }
 
+    // 転生
     public void ExecMOther()
     {
-    }
-
-    public void ExecMOther2()
-    {
+        this.isActive = false;
+        this.player.ExecReborn();
+        this.floor_code = "A";
+        this.distance = 1;
+        this.SavePlayerPrefs();
+        this.allBlack.FadeIn();
     }
 
     public void EndAllBlackFadeIn()
     {
+        Application.LoadLevel("Main");
+    }
+
+    // このフロアの入り口へ戻る
+    public void ExecMOther2()
+    {
+        this.ShowMMain();
+        this.isActive = false;
+        this.next_floor = this.floor_code + "-1";
+        this.isForcedMoveFade = true;
+        this.black.FadeInSlow2();
     }
 
     //--------------------------------------------------------------
