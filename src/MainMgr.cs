@@ -101,6 +101,15 @@ public class MainMgr : MonoBehaviour
                 this.isActive = true;
             }
         }
+
+        // トゥルーエンディングへ
+        if (this.flag[70] == 1 && this.isActive)
+        {
+            this.flag[70] = 2;
+            this.SavePlayerPrefs();
+            this.isActive = false;
+            this.allWhite.FadeIn();
+        }
     }
 
     //--------------------------------------------------------------
@@ -465,5 +474,6 @@ public class MainMgr : MonoBehaviour
 
     public void EndAllWhiteFadeIn()
     {
+        Application.LoadLevel("Endingtrue");
     }
 }

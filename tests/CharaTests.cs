@@ -39,7 +39,7 @@ public class CharaTests
 
         m.flag[2] = 1;
         Game.GoTo(m, "B-2");
-        Game.Click("Cat02", 1);
+        Game.Click("Cat02", 0);
         Assert.Equal("Elder Cat", m.head_right_title);
         Assert.Equal(1, m.flag[70]);
     }
