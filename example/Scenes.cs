@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 
 // The scenes and prefabs that the Unity editor holds for the game, built in code.

@@ -61,7 +61,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Clear()
+        private static void Clear()
         {
             foreach (GameObject g in scene)
             {

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's scene objects (UnityEngine.Object, GameObject, Component,
 // MonoBehaviour, Transform, renderers, Animator): only the members the game's scripts use.
 // Nothing is drawn; renderers, colours and sprites only hold their values.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
