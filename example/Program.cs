@@ -54,6 +54,8 @@ public static class Program
         }
     }
 
+    private static readonly string[] Panels = { "MItem", "MSkill", "MOther", "MSetting", "Map", "MAdstreasure" };
+
     private static void Print()
     {
         MainMgr m = UnityEngine.Object.FindObjectOfType<MainMgr>();
@@ -62,19 +64,14 @@ public static class Program
             Console.WriteLine("== " + m.base_title + " ==  " + m.base_message);
             Console.WriteLine(m.head_left);
             Console.WriteLine("[" + m.head_right_title + "] " + m.head_right_message);
-            if (UnityEngine.Object.FindObjectOfType<BtnMSkillBuy>())
+            string panel = Host.Live().Select(g => g.name.Replace("(Clone)", "")).FirstOrDefault(Panels.Contains);
+            if (panel != null)
             {
-                Console.WriteLine(string.Join("\n", m.mskill_text));
-            }
-            if (UnityEngine.Object.FindObjectOfType<MItemItem>())
-            {
-                Console.WriteLine(m.mitem_text);
-            }
-            string[] parts = Host.Live().Where(g => g.GetComponent<MSettingParam>() != null || g.GetComponent<MapParts>() != null)
-                .Select(g => g.name + "=" + g.GetComponent<SpriteRenderer>().sprite.name).ToArray();
-            if (parts.Length > 0)
-            {
-                Console.WriteLine("panel: " + string.Join(", ", parts));
+                Console.WriteLine("panel " + panel + ": " + string.Join(", ", Host.Live()
+                    .Where(g => g.GetComponent<MSettingParam>() != null || g.GetComponent<MapParts>() != null)
+                    .Select(g => g.name + "=" + g.GetComponent<SpriteRenderer>().sprite.name)));
+                if (panel == "MSkill") Console.WriteLine(string.Join("\n", m.mskill_text));
+                if (panel == "MItem") Console.WriteLine(m.mitem_text);
             }
         }
         else

@@ -12,7 +12,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
-    public enum KeyCode { UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { RightArrow }
 
     public static class Resources
     {
@@ -62,7 +62,7 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        private const string File_ = "PlayerPrefs.txt";
+        private const string FileName = "PlayerPrefs.txt";
         private static Dictionary<string, string> values;
 
         private static Dictionary<string, string> Values
@@ -72,9 +72,9 @@ namespace UnityEngine
                 if (values == null)
                 {
                     values = new Dictionary<string, string>();
-                    if (File.Exists(File_))
+                    if (File.Exists(FileName))
                     {
-                        foreach (string line in File.ReadAllLines(File_))
+                        foreach (string line in File.ReadAllLines(FileName))
                         {
                             int i = line.IndexOf('=');
                             values[line.Substring(0, i)] = Uri.UnescapeDataString(line.Substring(i + 1));
@@ -118,7 +118,7 @@ namespace UnityEngine
 
         public static void Save()
         {
-            File.WriteAllLines(File_, Values.Select(kv => kv.Key + "=" + Uri.EscapeDataString(kv.Value)));
+            File.WriteAllLines(FileName, Values.Select(kv => kv.Key + "=" + Uri.EscapeDataString(kv.Value)));
         }
     }
 
