@@ -25,22 +25,22 @@ public class Clicker : MonoBehaviour {
 		{
 			case "front":
 				if (Input.GetKey ("up")) {
-					this.OnMouseDown();
+					this.ExecMove();
 				}
 				break;
 			case "back":
 				if (Input.GetKey ("down")) {
-					this.OnMouseDown();
+					this.ExecMove();
 				}
 				break;
 			case "left":
 				if (Input.GetKey ("left")) {
-					this.OnMouseDown();
+					this.ExecMove();
 				}
 				break;
 			case "right":
 				if (Input.GetKey ("right")) {
-					this.OnMouseDown();
+					this.ExecMove();
 				}
 				break;
 			default:

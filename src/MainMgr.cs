@@ -44,7 +44,9 @@ public class MainMgr : MonoBehaviour
     private GameObject headRightImage;
     private GameObject menuPanel;
     private string move_code = "";
+    private string move_floor = "";
     private int moveTimer = 0;
+    private bool isMoving = false;
 
     //--------------------------------------------------------------
 
@@ -95,10 +97,6 @@ public class MainMgr : MonoBehaviour
                 {
                     this.stage.ScaleFrontEnd(10);
                 }
-            }
-            else if (this.moveTimer == 0)
-            {
-                this.isActive = true;
             }
         }
 
@@ -193,8 +191,14 @@ public class MainMgr : MonoBehaviour
 
     public void Move(string code)
     {
-        this.isActive = false;
+        // 前の移動がステージを変えるまでは受け付けない
+        if (this.isMoving)
+        {
+            return;
+        }
+        this.isMoving = true;
         this.move_code = code;
+        this.move_floor = this.next_floor;
 
         if (this.isMoveFade || this.isForcedMoveFade)
         {
@@ -222,7 +226,7 @@ public class MainMgr : MonoBehaviour
         {
             d = 1;
         }
-        this.next_floor = this.floor_code + "-" + d;
+        this.move_floor = this.floor_code + "-" + d;
 
         this.isActive = false;
         this.black.FadeInSlow();
@@ -240,13 +244,14 @@ public class MainMgr : MonoBehaviour
         this.isForcedMoveFade = false;
     }
 
-    // 移動先 next_floor ("B-1") のステージにする
+    // 移動先 move_floor ("B-1") のステージにする
     private void SetNextStage()
     {
-        string[] s = this.next_floor.Split('-');
+        string[] s = this.move_floor.Split('-');
         this.floor_code = s[0];
         this.distance = int.Parse(s[1]);
         this.isBattle = false;
+        this.isMoving = false;
 
         // 倒れていたら復活
         if (this.player.isDead)
@@ -453,7 +458,7 @@ public class MainMgr : MonoBehaviour
     {
         this.ShowMMain();
         this.isActive = false;
-        this.next_floor = this.floor_code + "-1";
+        this.move_floor = this.floor_code + "-1";
         this.isForcedMoveFade = true;
         this.black.FadeInSlow2();
     }

@@ -9,11 +9,10 @@ public class WalkTests
         MainMgr m = Game.Start();
 
         Host.Click(Host.Find("front"));
-        Assert.False(m.isActive);
+        Assert.True(m.isActive);
         Assert.NotNull(Host.Find("IconFront"));
         Host.Run(25);
         Assert.Equal("A-2", m.base_title);
-        Assert.True(m.isActive);
         Assert.Null(Host.Find("IconFront"));
 
         Game.Click("back");
@@ -48,10 +47,37 @@ public class WalkTests
         Host.Run(10);
         Assert.True(black.color.a >= 1f);
         Assert.Equal("A-2", m.base_title);
-        Assert.False(m.isActive);
+        Assert.True(m.isActive);
         Host.Run(12);
         Assert.True(black.color.a <= 0f);
         Assert.True(m.isActive);
+    }
+
+    [Fact]
+    public void HoldingAnArrowWalksOnFasterWithSkill4AndAKeyIsOneStep()
+    {
+        MainMgr m = Game.Start();
+        int[] walked = new int[2];
+        for (int i = 0; i < 2; i++)
+        {
+            Game.Find<Player>().skill[4] = 15 * i;
+            Game.GoTo(m, "B-1");
+            Host.MouseDown(Host.Find("front"));
+            Host.Run(50);
+            Host.MouseUp(Host.Find("front"));
+            Host.Run(25);
+            walked[i] = m.distance;
+            Host.Run(50);
+            Assert.Equal(walked[i], m.distance);
+        }
+        Assert.True(walked[0] >= 3 && walked[1] > walked[0]);
+
+        Host.HoldKey("up");
+        Host.Run(50);
+        Assert.Equal(walked[1] + 1, m.distance);
+        Host.HoldKey("down");
+        Host.Run(50);
+        Assert.Equal(walked[1], m.distance);
     }
 
     [Fact]
