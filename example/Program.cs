@@ -23,7 +23,11 @@ public static class Program
             switch (w[0])
             {
                 case "click" when target != null:
-                    Host.Click(target);
+                    for (int i = w.Length > 2 ? int.Parse(w[2]) : 1; i > 0; i--)
+                    {
+                        Host.Click(target);
+                        Play(1f / Host.FramesPerSecond);
+                    }
                     break;
                 case "hold" when target != null && w.Length > 2:
                     Host.MouseDown(target);
@@ -37,7 +41,7 @@ public static class Program
                     Play(float.Parse(w[1]));
                     break;
                 default:
-                    Console.WriteLine("? " + line + "  (click NAME, hold NAME SECONDS, key up|down|left|right, wait SECONDS, quit)");
+                    Console.WriteLine("? " + line + "  (click NAME [TIMES], hold NAME SECONDS, key up|down|left|right, wait SECONDS, quit)");
                     continue;
             }
             Play(1);
@@ -71,7 +75,7 @@ public static class Program
                     .Where(g => g.GetComponent<MSettingParam>() != null || g.GetComponent<MapParts>() != null)
                     .Select(g => g.name + "=" + g.GetComponent<SpriteRenderer>().sprite.name)));
                 if (panel == "MSkill") Console.WriteLine(string.Join("\n", m.mskill_text));
-                if (panel == "MItem") Console.WriteLine(m.mitem_text);
+                if (panel == "MItem" && m.mitem_text != "") Console.WriteLine(m.mitem_text);
             }
         }
         else
