@@ -51,6 +51,18 @@ public class WalkTests
         Host.Run(12);
         Assert.True(black.color.a <= 0f);
         Assert.True(m.isActive);
+
+        // ゆっくり消えて、終わりを MainMgr に伝える
+        m.isForcedMoveFade = true;
+        Host.Click(Host.Find("front"));
+        Host.Run(10);
+        Game.Find<Black>().FadeOutSlow();
+        Host.Run(12);
+        Assert.True(black.color.a > 0.5f);
+        Host.Run(16);
+        Assert.True(black.color.a <= 0f);
+        Assert.Equal(100f, black.transform.position.y);
+        Assert.False(m.isForcedMoveFade);
     }
 
     [Fact]
