@@ -52,31 +52,9 @@ public class Black : MonoBehaviour {
 				this.mainMgr.EndBlackFadeIn();
 			}
 		}
-		else if(this.state == 200){
+		else if(this.state == 200 || this.state == 1200){
 			//★フェードアウトと再表示の時間調整
-			this.alpha -= 0.1f;
-
-			//表示
-			Color col2 = this.spRenderer.color;
-			col2.a = this.alpha;
-			this.spRenderer.color = col2;
-
-			flag = this.alpha <= 0.0f;
-
-			//★フェードアウトと再表示の時間調整
-			if(flag){
-				this.state = 0;
-				Vector3 v;
-				v.x = this.x_hide;
-				v.y = this.y_hide;
-				v.z = 0f;
-				this.transform.position = v;
-				this.mainMgr.EndBlackFadeOut();
-			}
-		}
-		else if(this.state == 1200){
-			//★フェードアウトと再表示の時間調整
-			this.alpha -= 0.04f;
+			this.alpha -= this.state == 200 ? 0.1f : 0.04f;
 
 			//表示
 			Color col2 = this.spRenderer.color;
