@@ -77,9 +77,7 @@ public class Player : MonoBehaviour
 
             if (this.timer == 0)
             {
-                Vector3 r = this.transform.position;
-                r = this.position_org;
-                this.transform.position = r;
+                this.transform.position = this.position_org;
             }
 
             if (this.timer < stop_max && this.timer % 3 == 0)
@@ -87,7 +85,7 @@ public class Player : MonoBehaviour
                 this._renderer.enabled = !this._renderer.enabled;
             }
 
-            if (this.timer == 26)
+            if (this.timer == stop_max)
             {
                 this.rendererEnable(false);
 
@@ -237,7 +235,7 @@ public class Player : MonoBehaviour
         long reborn_crystal = 0;
         if (this.level >= 100)
         {
-            long n = (long)( this.level / 100 );
+            long n = this.level / 100;
             reborn_crystal = (long)(n / 2.0 + (n / 2.0 * n));
         }
 
@@ -518,7 +516,6 @@ public class Player : MonoBehaviour
             if (this.levelupTimer > 0)
             {
                 this.levelupTimer = 0;
-                GameObject obj;
                 GameObject pref;
 
                 Sound.PlaySe("se_levelup", 9);
@@ -526,7 +523,7 @@ public class Player : MonoBehaviour
                 pref = (GameObject)Resources.Load("Prefabs/Common/Levelup");
                 if (pref)
                 {
-                    obj = (GameObject)Instantiate(pref);
+                    Instantiate(pref);
                 }
 
             }
