@@ -32,7 +32,7 @@ public class EndingtrueMgr : MonoBehaviour {
 
 		GameObject objImage;
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage1");
-		GameObject obj = (GameObject)GameObject.Instantiate(objImage);
+		GameObject obj = GameObject.Instantiate(objImage);
 		EndingtrueImage objClass;
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
@@ -40,84 +40,84 @@ public class EndingtrueMgr : MonoBehaviour {
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage2");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage3");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage4");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage5");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage6");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage7");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage8");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage9");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage10");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage11");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(1f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImage12");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
 
 		yield return new WaitForSeconds(3f);
 		objImage = (GameObject)Resources.Load("Prefabs/Endingtrue/EndingtrueImageFin");
-		obj = (GameObject)GameObject.Instantiate(objImage);
+		obj = GameObject.Instantiate(objImage);
 		objClass = obj.GetComponent<EndingtrueImage>();
 		yield return new WaitForSeconds(objClass.aliveTimer);
 		objClass.status = 999;
