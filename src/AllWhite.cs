@@ -33,7 +33,6 @@ public class AllWhite : MonoBehaviour {
 	}
 
 	void FixedUpdate(){
-		bool flag;
 		if(this.state == 100){
 			//★フェードインと非表示の時間調整
 			this.alpha += 0.008f;
@@ -43,10 +42,8 @@ public class AllWhite : MonoBehaviour {
 			col.a = this.alpha;
 			this.spRenderer.color = col;
 
-			flag = this.alpha >= 1.0f;
-
 			//★フェードインと非表示の時間調整
-			if(flag){
+			if(this.alpha >= 1.0f){
 				this.state = 0;
 				this.mainMgr.EndAllWhiteFadeIn();
 			}

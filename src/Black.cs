@@ -34,7 +34,6 @@ public class Black : MonoBehaviour {
 	}
 
 	void FixedUpdate(){
-		bool flag;
 		if(this.state == 100){
 			//★フェードインと非表示の時間調整
 			this.alpha += 0.1f;
@@ -44,10 +43,8 @@ public class Black : MonoBehaviour {
 			col.a = this.alpha;
 			this.spRenderer.color = col;
 
-			flag = this.alpha >= 1.0f;
-
 			//★フェードインと非表示の時間調整
-			if(flag){
+			if(this.alpha >= 1.0f){
 				this.state = 0;
 				this.mainMgr.EndBlackFadeIn();
 			}
@@ -61,10 +58,8 @@ public class Black : MonoBehaviour {
 			col2.a = this.alpha;
 			this.spRenderer.color = col2;
 
-			flag = this.alpha <= 0.0f;
-
 			//★フェードアウトと再表示の時間調整
-			if(flag){
+			if(this.alpha <= 0.0f){
 				this.state = 0;
 				Vector3 v;
 				v.x = this.x_hide;
@@ -83,10 +78,8 @@ public class Black : MonoBehaviour {
 			col.a = this.alpha;
 			this.spRenderer.color = col;
 
-			flag = this.alpha >= 1.0f;
-
 			//★フェードインと非表示の時間調整
-			if(flag){
+			if(this.alpha >= 1.0f){
 				this.state = 0;
 				this.mainMgr.EndBlackFadeIn();
 			}
@@ -100,10 +93,8 @@ public class Black : MonoBehaviour {
 			col.a = this.alpha;
 			this.spRenderer.color = col;
 
-			flag = this.alpha >= 1.0f;
-
 			//★フェードインと非表示の時間調整
-			if(flag){
+			if(this.alpha >= 1.0f){
 				this.state = 0;
 				this.mainMgr.EndBlackFadeIn();
 			}
