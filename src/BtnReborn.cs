@@ -19,12 +19,12 @@ public class BtnReborn : MonoBehaviour
         this.player = FindObjectOfType<Player>();
         this._renderer = GetComponent<Renderer>();
 
-        this._spriteRenderer = base.gameObject.GetComponent<SpriteRenderer>();
+        this._spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
 
 
         if (this.player.level < 100)
         {
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
 
         if (Application.systemLanguage == SystemLanguage.Japanese)

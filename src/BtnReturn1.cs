@@ -19,15 +19,15 @@ public class BtnReturn1 : MonoBehaviour
         this.player = FindObjectOfType<Player>();
         this._renderer = GetComponent<Renderer>();
 
-        this._spriteRenderer = base.gameObject.GetComponent<SpriteRenderer>();
+        this._spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
 
         if (this.mainMgr.distance <= 1)
         {
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
         if (this.mainMgr.isBattle)
         {
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
 
         if (Application.systemLanguage == SystemLanguage.Japanese)

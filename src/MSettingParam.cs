@@ -19,7 +19,7 @@ public class MSettingParam : MonoBehaviour
     {
         this.mainMgr = FindObjectOfType<MainMgr>();
 
-        this._spriteRenderer = base.gameObject.GetComponent<SpriteRenderer>();
+        this._spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
 
         this.checkSpr(true);
     }

@@ -23,7 +23,7 @@ public class MapParts : MonoBehaviour
         }
         else
         {
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 
