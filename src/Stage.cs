@@ -122,8 +122,8 @@ public class Stage : MonoBehaviour
     mainMgr.base_message = "";
 
     //階層構造を消す
-    GameObject[] arrCube = GameObject.FindGameObjectsWithTag("Stage");
-    foreach (GameObject obj in arrCube)
+    GameObject[] arrStage = GameObject.FindGameObjectsWithTag("Stage");
+    foreach (GameObject obj in arrStage)
     {
       Destroy(obj);
     }
@@ -456,8 +456,7 @@ public class Stage : MonoBehaviour
     //ランダム値を発生
     if (!mainMgr.isEnemyNone && !isEnemyEvent)
     {
-      float fr = Random.value * 10000;
-      int r = (int)(fr);
+      int r = (int)(Random.value * 10000);
       dt = Tool.mainDB.ExecuteQuery("SELECT * FROM enemy_condition WHERE floor_code = '" + EscapeSql(floor_code)
         + "' AND distance_from <= " + distance + " AND distance_to >= " + distance);
       int total = 0;
