@@ -108,7 +108,7 @@ public class Enemy : MonoBehaviour
         if (Random.value < (double)this.luck / (this.luck + this.player.luck) / 5)
         {
             damage *= 2;
-            this.player.SetClitical(10);
+            this.player.SetCritical(10);
         }
         else
         {

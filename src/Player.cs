@@ -25,7 +25,7 @@ public class Player : MonoBehaviour
     [NonSerialized]
     public int born = 0;
     private int isDamage = 0;
-    private int isClitical = 0;
+    private int isCritical = 0;
     private Vector3 position_org;
     private int timer = 0;
     private int levelupTimer = 0;
@@ -120,7 +120,7 @@ public class Player : MonoBehaviour
         else
         {
             // ダメージ中
-            if (this.isDamage > 0 || this.isClitical > 0)
+            if (this.isDamage > 0 || this.isCritical > 0)
             {
                 float m = 0.0f;
 
@@ -137,10 +137,10 @@ public class Player : MonoBehaviour
                     }
                 }
 
-                if (this.isClitical > 0)
+                if (this.isCritical > 0)
                 {
-                    this.isClitical--;
-                    if (this.isClitical <= 0)
+                    this.isCritical--;
+                    if (this.isCritical <= 0)
                     {
                         this.transform.position = this.position_org;
                     }
@@ -211,9 +211,9 @@ public class Player : MonoBehaviour
 
     //--------------------------------------------------------------
 
-    public void SetClitical(int v)
+    public void SetCritical(int v)
     {
-        this.isClitical = v;
+        this.isCritical = v;
     }
 
     //--------------------------------------------------------------
@@ -420,7 +420,7 @@ public class Player : MonoBehaviour
         this.timer = 0;
         this.isDead = true;
         this.isDamage = 0;
-        this.isClitical = 0;
+        this.isCritical = 0;
     }
 
     //--------------------------------------------------------------
